@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.Net;
 using Android.OS;
 using Android.Runtime;
 using tellaLor.Droid.DependencyServices;

@@ -14,14 +14,12 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using tellaLor.Droid.DependencyServices;
-using tellaLor.Droid.Renderers;
 using tellaLor.Helpers;
 using tellaLor.Interfaces;
 using tellaLor.Services.DataServices.Tables;
 using Java.Lang;
 using Plugin.CurrentActivity;
 using Plugin.Permissions;
-using Rg.Plugins.Popup.Services;
 using SQLite;
 using ZXing.Net.Mobile.Forms.Android;
 using ApiHelper = tellaLor.Helpers.ApiHelper;
@@ -33,9 +31,7 @@ using tellaLor.Views.AppOverView;
 using System.Threading;
 using AndroidX.AppCompat.App;
 using Permission = Android.Content.PM.Permission;
-using Plugin.Media;
 using Android.Graphics;
-using ApplicationResources = Android.Content.Res.Resources;
 
 namespace tellaLor.Droid
 {
@@ -62,6 +58,7 @@ namespace tellaLor.Droid
             cn = sqlite.GetAsyncConnection("tellaLor.db3");
             cn.CreateTable<SettingsTable>();
             cn.CreateTable<UserTable>();
+            cn.CreateTable<CrashReportInfo>();
             MakePinnedCertificateReady();
 
             // The settings table holds a single row, and code below always reads it as
@@ -216,9 +213,8 @@ namespace tellaLor.Droid
             });
             MessagingCenter.Subscribe<string>("Hi", "EnableScanning", sender => {
                 IntentFilter filter2 = new IntentFilter();
-                // Re-enabling listens for a different action than the one OnReceive handles, so
-                // intents arriving through this filter are ignored by it.
-                filter2.AddAction("com.datawedge.DWEDGE");
+                // Re-enabling listens for the scan action again, the one OnReceive handles.
+                filter2.AddAction("com.dwexample.ACTION");
                 filter2.AddCategory(Intent.CategoryDefault);
                 RegisterReceiver(DataWedgeScannedBarcodeReceiver, filter2);
             });
@@ -287,16 +283,12 @@ namespace tellaLor.Droid
         {
             base.OnStart();
             MakePinnedCertificateReady();
-            // Each call adds the handler once more, so after several resumes one crash runs it
-            // several times.
-            AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
-           
+            // The crash handler is added once, in OnCreate, so one crash runs it once.
         }
         protected override void OnResume()
         {
             base.OnResume();
             MakePinnedCertificateReady();
-            AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
 
             // cn is opened in OnCreate; this reopens it only if it was cleared.
             if (cn == null)

@@ -1,3 +1,4 @@
+#pragma warning disable 1591
 namespace tellaLor.Droid
 {
     // This file was automatically generated and should not be edited.
@@ -8,5 +9,29 @@ namespace tellaLor.Droid
         {
             global::Android.Runtime.ResourceIdManager.UpdateIdValues();
         }
-    }
+
+		public partial class Id
+		{
+			public const int restart = 2131230900;
+		}
+
+		public partial class Layout
+		{
+			public const int ExceptionHandler = 2131427360;
+			public const int Tabbar = 2131427361;
+			public const int Toolbar = 2131427362;
+		}
+
+		public partial class Style
+		{
+			static Style()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private Style() { }
+		}
+
+	}
 }
+#pragma warning restore 1591

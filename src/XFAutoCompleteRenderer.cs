@@ -9,6 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(tellaLor.XFAutoComplete), typeof(tellaLor.Droid.XFAutoCompleteRenderer))]
+
 namespace tellaLor.Droid
 {
     public class XFAutoCompleteRenderer : ViewRenderer<XFAutoComplete, AutoCompleteTextView>

@@ -1,0 +1,7 @@
+namespace tellaLor.Interfaces
+{
+    public interface IDevice
+    {
+        string GetIdentifier();
+    }
+}

@@ -1,0 +1,6 @@
+namespace tellaLor.Interfaces
+{
+    public interface IOrientationChange_Droid
+    {
+    }
+}
