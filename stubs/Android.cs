@@ -37,9 +37,7 @@ namespace Android.App
 
     public class Application : Context
     {
-        public static Context Context { get; private set; }
-
-        internal static void NewProcess() => Context = new Application();
+        public static Context Context { get; internal set; }
     }
 
     /// <summary>The device's launcher: starts the app's MainLauncher activity in a new process.</summary>
@@ -58,7 +56,7 @@ namespace Android.App
             Java.Lang.Thread.DefaultUncaughtExceptionHandler = null;
             ServicePointManager.ServerCertificateValidationCallback = null;
             Xamarin.Forms.Forms.NewProcess();
-            Application.NewProcess();
+            Application.Context = new Application();
             var launcher = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Application.Context.StartActivity(new Intent(Application.Context, launcher));
         }
