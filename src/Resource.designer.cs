@@ -10,28 +10,28 @@ namespace tellaLor.Droid
             global::Android.Runtime.ResourceIdManager.UpdateIdValues();
         }
 
-		public partial class Id
-		{
-			public const int restart = 2131230900;
-		}
+        public partial class Id
+        {
+            public const int restart = 2131230900;
+        }
 
-		public partial class Layout
-		{
-			public const int ExceptionHandler = 2131427360;
-			public const int Tabbar = 2131427361;
-			public const int Toolbar = 2131427362;
-		}
+        public partial class Layout
+        {
+            public const int ExceptionHandler = 2131427360;
+            public const int Tabbar = 2131427361;
+            public const int Toolbar = 2131427362;
+        }
 
-		public partial class Style
-		{
-			static Style()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
+        public partial class Style
+        {
+            static Style()
+            {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
 
-			private Style() { }
-		}
+            private Style() { }
+        }
 
-	}
+    }
 }
 #pragma warning restore 1591
