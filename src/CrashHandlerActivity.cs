@@ -28,8 +28,8 @@ namespace tellaLor.Droid
             // cannot return here.
             this.Finish();
             var ui = new Intent(this, typeof(SplashActivity));
-            ui.SetFlags(ActivityFlags.ClearTask);
-            this.StartActivity(new Intent(this, typeof(SplashActivity)));
+            ui.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
+            this.StartActivity(ui);
         }
     }
 }

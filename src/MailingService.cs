@@ -60,6 +60,7 @@ namespace tellaLor.Droid
         public override void OnDestroy()
         {
             base.OnDestroy();
+            serviceLooper.Quit();
         }
 
         void DispatchNotificationThatServiceIsRunning()
@@ -91,12 +92,12 @@ namespace tellaLor.Droid
                     using (Stream logFileStream = logFileHelper.GetFileStream("logFile.txt"))
                     using (Stream dbFileStream = logFileHelper.GetFileStream("tellaLor.db3"))
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         // The timeout is 30 minutes, which gives large database files time to
                         // upload.
                         httpClient.Timeout = new TimeSpan(0, 30, 0);
                         httpClient.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "multipart/form-data; boundary=--------------------------863649995433638613760874");
-                        MultipartFormDataContent httpContent = new MultipartFormDataContent();
+                        using MultipartFormDataContent httpContent = new MultipartFormDataContent();
                         if (logFileStream != null)
                         {
                             HttpContent content = new StreamContent(logFileStream);
@@ -138,9 +139,10 @@ namespace tellaLor.Droid
 
                             try
                             {
-                                await httpClient.PostAsync("https://crashreports.example/sendmail", httpContent);
-                                // Records are marked as sent once PostAsync completes without
-                                // throwing, whatever the HTTP status.
+                                response = await httpClient.PostAsync("https://crashreports.example/sendmail", httpContent);
+                                // Records are marked as sent only once the server has answered
+                                // with a success status.
+                                response.EnsureSuccessStatusCode();
                                 foreach (var item in crashInfoList)
                                 {
                                     item.IsSynced = true;
@@ -173,7 +175,7 @@ namespace tellaLor.Droid
                 // name.
                 if (userTable != null)
                 {
-                    subject += userTable.location_name;
+                    subject += userTable.location_name + " ";
                     subject += userTable.UserName + " ";
                 }
                 else

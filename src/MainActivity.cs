@@ -41,6 +41,7 @@ namespace tellaLor.Droid
     {
         public static MainActivity MainActivityInstance;
         DataWedgeBroadcastReceiver DataWedgeScannedBarcodeReceiver;
+        bool isReceiverRegistered;
         public static readonly int PickImageId = 1000;
         Sqlite_android sqlite;
         SQLiteConnection cn;
@@ -146,15 +147,15 @@ namespace tellaLor.Droid
                 // certificate is accepted only if it matches the pinned file.
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
             }
-            // The same receiver instance is registered here, again in OnResume and again by
-            // "EnableScanning", and unregistered in OnStop and by "DisableScanning".
+            // The same receiver instance is registered here, in OnResume and by "EnableScanning", and
+            // unregistered in OnStop and by "DisableScanning"; isReceiverRegistered keeps each from
+            // repeating.
             DataWedgeScannedBarcodeReceiver = new DataWedgeBroadcastReceiver();
             IntentFilter filter = new IntentFilter();
             filter.AddAction("com.dwexample.ACTION");
             filter.AddCategory(Intent.CategoryDefault);
-            // OnResume runs right after OnCreate and registers this receiver again with the same
-            // action.
             RegisterReceiver(DataWedgeScannedBarcodeReceiver, filter);
+            isReceiverRegistered = true;
 
             //for unhandled exceptions in monoandroid
 
@@ -206,17 +207,24 @@ namespace tellaLor.Droid
                 Toast.MakeText(this.ApplicationContext, "Not supported on Rooted Devices", ToastLength.Long).Show();
                 this.FinishAffinity();
             }
-            // The subscriber is the string "Hi", so each call to OnCreate adds another
-            // subscription under the same sender.
-            MessagingCenter.Subscribe<string>("Hi", "DisableScanning", sender => {
-                UnregisterReceiver(DataWedgeScannedBarcodeReceiver);
+            // This activity is the subscriber, so OnDestroy removes these subscriptions with it.
+            MessagingCenter.Subscribe<string>(this, "DisableScanning", sender => {
+                if (isReceiverRegistered)
+                {
+                    UnregisterReceiver(DataWedgeScannedBarcodeReceiver);
+                    isReceiverRegistered = false;
+                }
             });
-            MessagingCenter.Subscribe<string>("Hi", "EnableScanning", sender => {
+            MessagingCenter.Subscribe<string>(this, "EnableScanning", sender => {
                 IntentFilter filter2 = new IntentFilter();
                 // Re-enabling listens for the scan action again, the one OnReceive handles.
                 filter2.AddAction("com.dwexample.ACTION");
                 filter2.AddCategory(Intent.CategoryDefault);
-                RegisterReceiver(DataWedgeScannedBarcodeReceiver, filter2);
+                if (!isReceiverRegistered)
+                {
+                    RegisterReceiver(DataWedgeScannedBarcodeReceiver, filter2);
+                    isReceiverRegistered = true;
+                }
             });
         }
         /// <summary>
@@ -305,14 +313,31 @@ namespace tellaLor.Droid
             IntentFilter filter = new IntentFilter();
             filter.AddAction("com.dwexample.ACTION");
             filter.AddCategory(Intent.CategoryDefault);
-            RegisterReceiver(DataWedgeScannedBarcodeReceiver, filter);
+            if (!isReceiverRegistered)
+            {
+                RegisterReceiver(DataWedgeScannedBarcodeReceiver, filter);
+                isReceiverRegistered = true;
+            }
         }
         protected override void OnStop()
         {
             base.OnStop();
             // Pairs with the registration in OnResume; unregistering a receiver that is not
-            // registered throws.
-            UnregisterReceiver(DataWedgeScannedBarcodeReceiver);
+            // registered throws, as after "DisableScanning".
+            if (isReceiverRegistered)
+            {
+                UnregisterReceiver(DataWedgeScannedBarcodeReceiver);
+                isReceiverRegistered = false;
+            }
+        }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+            MessagingCenter.Unsubscribe<VideoDetailView>(this, "allowLandScape");
+            MessagingCenter.Unsubscribe<VideoDetailView>(this, "preventLandScape");
+            MessagingCenter.Unsubscribe<string>(this, "DisableScanning");
+            MessagingCenter.Unsubscribe<string>(this, "EnableScanning");
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)

@@ -166,6 +166,13 @@ namespace tellaLor.Droid
         {
             base.OnStop();
         }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+            MessagingCenter.Unsubscribe<VideoDetailView>(this, "allowLandScape");
+            MessagingCenter.Unsubscribe<VideoDetailView>(this, "preventLandScape");
+        }
     }
 
 }

@@ -23,9 +23,13 @@ namespace tellaLor.Droid
             try
             {
                 base.OnElementChanged(e);
+                if (e.OldElement != null)
+                {
+                    e.OldElement.PropertyChanged -= Element_PropertyChanged;
+                }
 
                 // Only the first attachment to a live element builds the control; a re-attach or
-                // detach leaves it as it is.
+                // detach only lets go of the old element.
                 if (e.OldElement != null || this.Element == null)
                 {
                     return;
@@ -95,10 +99,9 @@ namespace tellaLor.Droid
                     }
                     else
                     {
-                        // The index is the text's position in the displayed list. If the item was
-                        // skipped for empty display text, or the text matches no option, this
-                        // gives -1 or the wrong item, and the ItemsSource lookup throws, which
-                        // resets the selection.
+                        // The index is the text's position in the displayed list, which is the
+                        // ItemsSource position. If the text matches no option, this gives -1 and
+                        // the ItemsSource lookup throws, which resets the selection.
                         int selectedIndex = autoCompleteOptions.IndexOf(selectedText);
                         Element.SelectedIndex = selectedIndex;
                         Element.SelectedItem = Element.ItemsSource[selectedIndex];
@@ -149,19 +152,17 @@ namespace tellaLor.Droid
                         foreach (var element in Element.ItemsSource)
                         {
                             var text = propertyInfo.GetValue(element);
-                            // Items whose display value is null or empty are left out, so list
-                            // positions can drift from ItemsSource positions.
-                            if (text != null && !string.IsNullOrEmpty(text.ToString()))
-                            {
-                                collection.Add(text.ToString());
-                            }
+                            // Items whose display value is null or empty keep their place as empty
+                            // text, which no typed text matches, so list positions stay ItemsSource
+                            // positions.
+                            collection.Add(text?.ToString() ?? string.Empty);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    // This fallback gives null unless ItemsSource is a List<string>.
-                    collection = Element.ItemsSource as List<string>;
+                    // This fallback gives an empty list unless ItemsSource is a List<string>.
+                    collection = Element.ItemsSource as List<string> ?? new List<string>();
                 }
             }
 

@@ -67,7 +67,7 @@ namespace Android.App
         internal static readonly List<Activity> Task = new List<Activity>();
         readonly Dictionary<int, View> views = new Dictionary<int, View>();
 
-        bool started;
+        bool created, started;
 
         public bool IsFinishing { get; private set; }
         public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
@@ -77,15 +77,18 @@ namespace Android.App
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
         protected virtual void OnStop() { }
+        protected virtual void OnDestroy() { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
 
-        /// <summary>Finishes the activity; one that has started is stopped too.</summary>
+        /// <summary>Finishes the activity: one that has started is stopped, then it is destroyed.</summary>
         public void Finish()
         {
-            if (started && !IsFinishing)
-                PerformStop();
+            if (IsFinishing)
+                return;
             IsFinishing = true;
+            if (created)
+                PerformDestroy();
         }
 
         public void FinishAffinity() => Task.ForEach(a => a.Finish());
@@ -96,9 +99,19 @@ namespace Android.App
             var activity = (Activity)Activator.CreateInstance(type);
             Task.Add(activity);
             AndroidEnvironment.OnUiThread(() => activity.OnCreate(null));
-            if (!activity.IsFinishing)
+            activity.created = true;
+            if (activity.IsFinishing)
+                activity.PerformDestroy();
+            else
                 activity.PerformRestart();
         }
+
+        void PerformDestroy() => AndroidEnvironment.OnUiThread(() =>
+        {
+            if (started)
+                PerformStop();
+            OnDestroy();
+        });
 
         // The system's side of the lifecycle.
         public void PerformStop() => AndroidEnvironment.OnUiThread(() => { started = false; OnStop(); });
@@ -199,7 +212,7 @@ namespace Android.Content
         public bool Enabled;
     }
 
-    [Flags] public enum ActivityFlags { ClearTask = 0x8000 }
+    [Flags] public enum ActivityFlags { ClearTask = 0x8000, NewTask = 0x10000000 }
 
     public class Intent
     {
@@ -266,6 +279,9 @@ namespace Android.OS
     public class Looper
     {
         internal readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
+
+        /// <summary>Ends its thread once the messages already queued have run.</summary>
+        public void Quit() => Queue.CompleteAdding();
     }
 
     /// <summary>A thread that runs its looper's messages one after another.</summary>

@@ -117,7 +117,7 @@ namespace Android.Widget
 
         public ArrayAdapter(Context context, int textViewResourceId, IList objects) => this.objects = objects;
 
-        public int Count => objects?.Count ?? 0;
+        public int Count => objects.Count;
 
         public object GetItem(int position) => objects[position];
     }

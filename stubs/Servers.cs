@@ -1,8 +1,9 @@
 // Stand-in for the servers the app posts to and that can't be had: the crash-report server behind
 // MailingService's address and the app's REST API behind the stored RestUrl. It listens on 127.0.0.1,
-// answers each request 200 OK and keeps it. As the proxy that HttpClient.DefaultProxy points at, it
-// answers CONNECT and then speaks TLS with a certificate it makes for the requested host, signed by
-// its own root, which it adds to the current user's Root store so that the run trusts it.
+// answers each request with its Status (200 unless a test sets another) and keeps it. As the proxy
+// that HttpClient.DefaultProxy points at, it answers CONNECT and then speaks TLS with a certificate it
+// makes for the requested host, signed by its own root, which it adds to the current user's Root
+// store so that the run trusts it.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -31,6 +32,7 @@ namespace StandIns
         }
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+        public int Status { get; init; } = 200;
         public ConcurrentQueue<Request> Requests { get; } = new ConcurrentQueue<Request>();
 
         public void Dispose() => listener.Stop();
@@ -59,7 +61,7 @@ namespace StandIns
                 }
                 var requestLine = head.Split(' ');
                 Requests.Enqueue(new Request(requestLine[0], host, requestLine[1], body));
-                await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+                await stream.WriteAsync(Encoding.ASCII.GetBytes($"HTTP/1.1 {Status} Status\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
             }
         }
 

@@ -51,5 +51,18 @@ namespace tellaLor.Tests
             box.ItemsSource = new List<string> { "Gear", "Axle" };
             Assert.Equal(new[] { "Gear", "Axle" }, Suggestions);
         }
+
+        [Fact]
+        public void ItemsWithoutDisplayText()
+        {
+            box.ItemsSource = new List<Material> { new Material(), items[1] };
+            control.PickSuggestion(Suggestions.ToList().IndexOf("Nut"));
+            Assert.Equal(1, box.SelectedIndex);
+            Assert.Same(items[1], box.SelectedItem);
+
+            box.DisplayField = "Code";
+            box.ItemsSource = items.ToList();
+            Assert.Empty(Suggestions);
+        }
     }
 }

@@ -86,11 +86,9 @@ namespace tellaLor.Tests
             using (var db = Host.Db(folder))
             {
                 db.Insert(new CrashReportInfo { CrashTimeStamp = new DateTime(2026, 3, 4, 5, 6, 7) });
-                db.Insert(new UserTable { UserName = "anna", location_name = "Depot " });
+                db.Insert(new UserTable { UserName = "anna", location_name = "Depot" });
             }
-            var proxy = HttpClient.DefaultProxy;
-            HttpClient.DefaultProxy = Host.ProxyAt(server.Port);
-            try
+            Through(server, () =>
             {
                 ResumeUntilSent();
                 using (var db = Host.Db(folder))
@@ -99,11 +97,7 @@ namespace tellaLor.Tests
                     db.DeleteAll<UserTable>();
                 }
                 ResumeUntilSent();
-            }
-            finally
-            {
-                HttpClient.DefaultProxy = proxy;
-            }
+            });
 
             var posts = server.Requests.ToArray();
             Assert.Equal(2, posts.Length);
@@ -114,10 +108,23 @@ namespace tellaLor.Tests
             Assert.Contains("Crash Logs for 05-03-2026 <NO user, location info> device-7", posts[1].Body);
         }
 
+        static void Through(RecordingServer server, Action run)
+        {
+            var proxy = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = Host.ProxyAt(server.Port);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = proxy;
+            }
+        }
+
         void ResumeUntilSent()
         {
-            MainActivity.Instance.PerformStop();
-            MainActivity.Instance.PerformRestart();
+            Resume();
             Host.WaitFor(() =>
             {
                 using var db = Host.Db(folder);
@@ -131,12 +138,24 @@ namespace tellaLor.Tests
             using (var db = Host.Db(folder))
                 db.Insert(new CrashReportInfo { CrashTimeStamp = DateTime.Now });
 
-            MainActivity.Instance.PerformStop();
-            MainActivity.Instance.PerformRestart();
-
+            Resume();
             Host.WaitFor(() => File.Exists(Path.Combine(folder, "logFile.txt")) && Host.Log(folder).Contains("E:Sending Mail"));
+
+            using var server = new RecordingServer { Status = 500 };
+            Through(server, () =>
+            {
+                Resume();
+                Host.WaitFor(() => !server.Requests.IsEmpty);
+            });
+            Host.WaitFor(() => Regex.Matches(Host.Log(folder), "E:Sending Mail").Count == 2);
             using (var db = Host.Db(folder))
                 Assert.False(db.Table<CrashReportInfo>().Single().IsSynced);
+        }
+
+        static void Resume()
+        {
+            MainActivity.Instance.PerformStop();
+            MainActivity.Instance.PerformRestart();
         }
     }
 }

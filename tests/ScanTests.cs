@@ -67,6 +67,10 @@ namespace tellaLor.Tests
             MainActivity.Instance.PerformRestart();
             Host.Scan("4");
             Assert.Equal("4", Constants.ScannedBarcodeData);
+
+            MessagingCenter.Send("Hi", "DisableScanning");
+            MainActivity.Instance.PerformStop();
+            Assert.False(MainActivity.Instance.IsFinishing);
         }
     }
 }
