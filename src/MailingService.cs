@@ -135,11 +135,9 @@ namespace tellaLor.Droid
                             string subject = GetMailSubject(crashInfo, user);
                             httpContent.Add(new StringContent(subject), "Subject");
 
-                            HttpResponseMessage response = new HttpResponseMessage();
-
                             try
                             {
-                                response = await httpClient.PostAsync("https://crashreports.example/sendmail", httpContent);
+                                HttpResponseMessage response = await httpClient.PostAsync("https://crashreports.example/sendmail", httpContent);
                                 // Records are marked as sent only once the server has answered
                                 // with a success status.
                                 response.EnsureSuccessStatusCode();

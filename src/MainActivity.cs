@@ -237,7 +237,6 @@ namespace tellaLor.Droid
             try
             {
                 string certName = "esealprod.crt";
-                DirectoryInfo dirInfo = new DirectoryInfo(System.Environment.CurrentDirectory);
                 string targetFile = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), certName);
 
                 // The file is copied only if it is missing, so later runs keep using the copy
@@ -433,7 +432,7 @@ namespace tellaLor.Droid
             {
                 return async delegate {
                     var client = new ApiHelper();
-                    var result = await client.SyncLocationToServer(string.Empty, string.Empty.ToString());
+                    await client.SyncLocationToServer(string.Empty, string.Empty);
                 };
             }
         }
@@ -518,7 +517,7 @@ namespace tellaLor.Droid
                 {
                     //Received scan result from Datawedge profile so process it...
 
-                    ((Activity)MainActivity.Instance).RunOnUiThread(() =>
+                    MainActivity.Instance.RunOnUiThread(() =>
                         MainActivity.Instance.DisplayResult(intent));
 
                 }

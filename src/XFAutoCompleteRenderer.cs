@@ -179,13 +179,13 @@ namespace tellaLor.Droid
                     case nameof(Picker.HeightRequest):
                         if (Element.HeightRequest > 0)
                         {
-                            Control.SetHeight((int)Convert.ToInt32(Element.HeightRequest));
+                            Control.SetHeight(Convert.ToInt32(Element.HeightRequest));
                         }
                         break;
                     case nameof(Picker.WidthRequest):
                         if (Element.WidthRequest > 0)
                         {
-                            Control.SetWidth((int)Convert.ToInt32(Element.WidthRequest));
+                            Control.SetWidth(Convert.ToInt32(Element.WidthRequest));
                         }
                         break;
                     case nameof(Picker.ItemsSource):
