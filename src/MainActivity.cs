@@ -428,7 +428,7 @@ namespace tellaLor.Droid
         /// </summary>
         private class MailJob
         {
-            public ThreadStart mailjob1()
+            public ThreadStart CreateThreadBody()
             {
                 return async delegate {
                     var client = new ApiHelper();
@@ -482,9 +482,9 @@ namespace tellaLor.Droid
                 uncaughtExceptionHandler?.UncaughtException(t, e);
 
                 #region async mailing
-                var Job = new MailJob();
-                var cThread = new System.Threading.Thread(Job.mailjob1());
-                cThread.Start();
+                var mailJob = new MailJob();
+                var mailThread = new System.Threading.Thread(mailJob.CreateThreadBody());
+                mailThread.Start();
                 #endregion
             }
 
